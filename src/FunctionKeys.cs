@@ -101,6 +101,22 @@ namespace EPFunKey
 		static clsUIMessages objUIMethod ;
 		static clsUIMessages objUIMethodDesc ;
 
+		static FunctionKeys()
+		{
+			TYPENAME = "FunctionKeys";
+			sDesc = "Exposes F1, F3 to F11 and user-chosen keyboard keys as events.";
+			DefImg = (System.Drawing.Image)(new System.Resources.ResourceManager(typeof(FRMRES)).GetObject("picKeys.Image"));
+
+			EventNames = new string[eventCount];
+			EventDescs = new string[eventCount];
+			objMethods = new clsMethod[MethodCount];
+			PROPNames = new string[PropertyCount];
+			PROPDescs = new string[PropertyCount];
+
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		public FunctionKeys()
 		{
 			Init();
