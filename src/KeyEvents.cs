@@ -76,10 +76,10 @@ namespace EPFunKey
 
 		public static string GetKeyDescriptionByKeyCode(int keyCode)
 		{
-			int index = Array.IndexOf(KeyTable, (Keys)keyCode);
-			if (index < 0)
+			string name = GetKeyNameByKeyCode(keyCode);
+			if (name == "")
 				return "";
-			return "Occurs when the user presses " + KeyDescs[index] + " key.";
+			return "Occurs when the user presses " + name + " key.";
 		}
 
 		/// <summary>
