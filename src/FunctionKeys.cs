@@ -334,15 +334,15 @@ namespace EPFunKey
 			}
 		}
 		/// <summary>
-		/// Uses the same ids as registerHotkeys. A key is released only if its event still has a
-		/// handler.
+		/// Uses the same ids as registerHotkeys. Every installed key is released, even if its
+		/// event's handler has since been removed.
 		/// </summary>
 		void unRegisterHotkeys()
 		{
 			// function key
 			for(int i=0; i<FunctionKeys.FKeyCount; ++i)
 			{
-				if (EPevents[i].hasHandler() && bKeyInstalled[i])
+				if (bKeyInstalled[i])
 				{
 					NativeWIN32.UnregisterHotKey(Handle, i);
 					bKeyInstalled[i] = false;
@@ -352,7 +352,7 @@ namespace EPFunKey
 			// user defined key
 			for(int i = 0; i < KeyEvents.KeyCount ; ++i)
 			{
-				if (this.emKeyPress.HasHandler(i) && this.bKeyInstalled[i + FKeyCount])
+				if (this.bKeyInstalled[i + FKeyCount])
 				{
 					NativeWIN32.UnregisterHotKey(Handle, i + FKeyCount);
 					bKeyInstalled[i + FKeyCount] = false;

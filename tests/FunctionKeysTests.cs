@@ -157,6 +157,8 @@ namespace EPFunKey.Tests
 			Assert.True(NativeWIN32.PressKey(Keys.F5));
 			Assert.Equal("F5 ran", fk.InstanceName);
 
+			// The task is removed at run time: the key is still released.
+			fk.getEventByID(IDE_F5).getBaseEvent().setTask(null);
 			fk.OnModeChange(false);
 			Assert.False(NativeWIN32.PressKey(Keys.F5));
 		}
@@ -303,6 +305,7 @@ namespace EPFunKey.Tests
 			Attach(fk, KeyID(Keys.A), "A ran");
 			clsAppGlobals.RunMode = true;
 			fk.OnModeChange(true);
+			fk.getEventByID(KeyID(Keys.A)).getBaseEvent().setTask(null);
 			fk.OnClosing();
 			Form form = (Form)typeof(FunctionKeys).GetField("objHandler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fk);
 			fk = null;
@@ -310,6 +313,9 @@ namespace EPFunKey.Tests
 			Assert.False(NativeWIN32.PressKey(Keys.F5));
 			Assert.False(NativeWIN32.PressKey(Keys.A));
 			Assert.True(form.IsDisposed);
+			// Another window can take A, whose task was removed before closing.
+			Assert.True(NativeWIN32.RegisterHotKey(new IntPtr(4242), 0, 0, Keys.A));
+			NativeWIN32.UnregisterHotKey(new IntPtr(4242), 0);
 		}
 
 		class clsTaggedTexts : clsUIText
