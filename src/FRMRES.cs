@@ -97,7 +97,7 @@ namespace EPFunKey
 						int Index = m.WParam.ToInt32() ;
 						if (Index >= 0)
 						{
-							if (Index < 10)
+							if (Index < FunctionKeys.FKeyCount)
 							{
 								// function key
 								((clsEPEvent)this.EPevents[Index]).epHandler(this.keyOwner, new EventArgs());
@@ -106,10 +106,10 @@ namespace EPFunKey
 							{
 								// If slot 10 has been replaced by something other than KeyEvents,
 								// user keys fire nothing.
-								KeyEvents kEvents = this.EPevents[10] as KeyEvents;
+								KeyEvents kEvents = this.EPevents[FunctionKeys.FKeyCount] as KeyEvents;
 								if (kEvents != null)
 								{
-									Index -= 10;
+									Index -= FunctionKeys.FKeyCount;
 									if (kEvents.HasHandler(Index))
 									{
 										kEvents[Index].getBaseEvent().FireEvent(keyOwner, new EPSTDEventArgs());

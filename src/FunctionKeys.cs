@@ -54,9 +54,6 @@ namespace EPFunKey
 		const int IDE_F11 = 109;
 		const int IDE_KeyPress = 110;
 
-		/// <summary>
-		/// FRMRES.WndProc uses the literal 10 for this count and must change with it.
-		/// </summary>
 		public const int FKeyCount = 10 ;
 
 		bool bDirty = false ;
@@ -321,7 +318,7 @@ namespace EPFunKey
 				{
 					if (this.emKeyPress.HasHandler(j) &&  !this.bKeyInstalled[j + FKeyCount])
 					{
-						// The id is offset by FKeyCount; WndProc subtracts 10 to recover j.
+						// The id is offset by FKeyCount; WndProc subtracts it to recover j.
 						bRes = NativeWIN32.RegisterHotKey(Handle, j + FKeyCount, 0, KeyEvents.GetKeyCode(j));
 						if (!bRes)
 						{
