@@ -884,16 +884,15 @@ namespace EPFunKey
 			objUIType.SetDefault(0, FunctionKeys.TYPENAME);
 			objUIType.SetDefault(1, FunctionKeys.sDesc);
 
-			// The count 2 here and for the method groups must match PropertyCount and MethodCount.
 			objUIProperty = new clsUIMessages(
-				2,
+				(ushort)FunctionKeys.PropertyCount,
 				FunctionKeys.CatID,
 				FunctionKeys.TYPENAME,
 				FunctionKeys.IDE_F1,
 				"Properties");
 
 			objUIPropertyDesc = new clsUIMessages(
-				2,
+				(ushort)FunctionKeys.PropertyCount,
 				FunctionKeys.CatID,
 				FunctionKeys.TYPENAME,
 				300,
@@ -929,13 +928,13 @@ namespace EPFunKey
 			// init methods
 
 			objUIMethod = new clsUIMessages(
-				2,
+				FunctionKeys.MethodCount,
 				FunctionKeys.CatID,
 				FunctionKeys.TYPENAME,
 				1000,
 				"Method");
 			objUIMethodDesc = new clsUIMessages(
-				2,
+				FunctionKeys.MethodCount,
 				FunctionKeys.CatID,
 				FunctionKeys.TYPENAME,
 				1200,
