@@ -268,8 +268,8 @@ namespace EPFunKey
 
 		public void setDefault()
 		{
-			string sValue = ((Iepid)this).InstanceName;
-			this.propDescs[(int)FunctionKeys.ID_Name].objProperty.setProperty(sValue);
+			string sValue = this.InstanceName;
+			this.propDescs[FunctionKeys.ID_Name].objProperty.setProperty(sValue);
 		}
 
 		/// <summary>
@@ -369,7 +369,7 @@ namespace EPFunKey
 				bool bReLoad = false;
 
 				for(int i=1;i<PropertyCount;++i)
-				  ((IProperties)this).OnPropertyChange(i, null, ref bReLoad);
+				  this.OnPropertyChange(i, null, ref bReLoad);
 				this.registerHotkeys();
 				this.bLoaded = true;
 			}
@@ -485,7 +485,7 @@ namespace EPFunKey
 						if (pp != null && PP != null)
 						{
 							// store value
-							((IProperties)this).setProperty(pp.PropertyID, pp.AdditionalID, objAction.methodParams[1].getCoreValue( pp.AdditionalID ));
+							this.setProperty(pp.PropertyID, pp.AdditionalID, objAction.methodParams[1].getCoreValue( pp.AdditionalID ));
 						}
 					}
 						break ;
@@ -528,7 +528,7 @@ namespace EPFunKey
 		/// </summary>
 		public int getEventCount()
 		{
-			return (int)eventCount;
+			return eventCount;
 		}
 
 		public IEvent getEventByIndex( int Index )
@@ -667,7 +667,7 @@ namespace EPFunKey
 		{
 			get
 			{
-				object oValue = this.propDescs[(int)FunctionKeys.ID_Name].objProperty.getCoreValue() ;
+				object oValue = this.propDescs[FunctionKeys.ID_Name].objProperty.getCoreValue() ;
 				if (oValue==null)
 					return "" ;
 				else
@@ -676,8 +676,8 @@ namespace EPFunKey
 			// Marks the object as changed, which Changed ignores in run mode.
 			set
 			{
-				propDescs[(int)FunctionKeys.ID_Name].objProperty.setProperty(value);
-				((IProperties)this).Changed = true;
+				propDescs[FunctionKeys.ID_Name].objProperty.setProperty(value);
+				this.Changed = true;
 			}
 		}
 
