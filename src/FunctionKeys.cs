@@ -268,8 +268,7 @@ namespace EPFunKey
 
 		public void setDefault()
 		{
-			string sValue = this.InstanceName;
-			this.propDescs[FunctionKeys.ID_Name].objProperty.setProperty(sValue);
+			this.propDescs[FunctionKeys.ID_Name].objProperty.setProperty(this.InstanceName);
 		}
 
 		/// <summary>
@@ -459,8 +458,7 @@ namespace EPFunKey
 
 		public DialogResult SetActionParameters(clsMethod Method, clsAction objAct )
 		{
-			DialogResult Res = DialogResult.Retry ;
-			return Res ;
+			return DialogResult.Retry ;
 		}
 
 		public void OnSetMethodParameter(clsMethod Method)
@@ -575,8 +573,7 @@ namespace EPFunKey
 		{
 			if (eventID >= this.emKeyPress.BaseEventID)
 			{
-				int kc = eventID - this.emKeyPress.BaseEventID;
-				return KeyEvents.GetKeyDescriptionByKeyCode(kc);
+				return KeyEvents.GetKeyDescriptionByKeyCode(eventID - this.emKeyPress.BaseEventID);
 			}
 			else
 			{
@@ -714,7 +711,7 @@ namespace EPFunKey
 		{
 			this.propDescs[FunctionKeys.ID_Name] = new clsPropertyDesc(FunctionKeys.ID_Name, false,"");
 			propDescs[FunctionKeys.ID_Name].bRuntimeReadOnly = true;
-			propDescs[FunctionKeys.ID_Name].nAttributes = 1; ;
+			propDescs[FunctionKeys.ID_Name].nAttributes = 1;
 			this.propDescs[FunctionKeys.ID_Enabled] = new clsPropBoolDesc(FunctionKeys.ID_Enabled, false, true);
 
 			clsProperty.AssignOwner(this);
@@ -861,8 +858,6 @@ namespace EPFunKey
 			clsPerformerSerializer Seri = new clsPerformerSerializer(this);
 			Seri.Load(info, context);
 
-			ushort Version = Seri.VERSION ;
-
 		}
 
 
@@ -951,7 +946,7 @@ namespace EPFunKey
 		#region IUIResource Members
 		public IUIText[] GetUITexts()
 		{
-			IUIText[] uts = new IUIText[]{ 
+			return new IUIText[]{ 
 											 objUIType,
 											 objUIProperty,
 											 objUIPropertyDesc,
@@ -960,7 +955,6 @@ namespace EPFunKey
 											 objUIMethod,
 											 objUIMethodDesc
 										 } ;
-			return uts;
 		}
 		#endregion
 

@@ -172,13 +172,12 @@ namespace EPControl
 	}
 
 	/// <summary>
-	/// Saves and loads a performer's version and property values. Loading stores the values
-	/// without OnPropertyChange; the performer re-applies them in OnDeserialize.
+	/// Saves a performer's version and property values and loads the values back. Loading
+	/// stores them without OnPropertyChange; the performer re-applies them in OnDeserialize.
 	/// </summary>
 	public class clsPerformerSerializer
 	{
 		IPerformer objPerformer;
-		public ushort VERSION;
 
 		public clsPerformerSerializer(IPerformer performer)
 		{
@@ -196,7 +195,6 @@ namespace EPControl
 		public void Load(SerializationInfo info, StreamingContext context)
 		{
 			IProperties props = (IProperties)objPerformer;
-			VERSION = (ushort)info.GetInt16("Version");
 			for (int i = 0; i < props.Count; ++i)
 				props.GetDescObject(i).objProperty.setProperty(info.GetValue("P" + i, typeof(object)));
 		}
