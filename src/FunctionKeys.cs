@@ -857,7 +857,6 @@ namespace EPFunKey
 
 			clsPerformerSerializer Seri = new clsPerformerSerializer(this);
 			Seri.Load(info, context);
-
 		}
 
 
